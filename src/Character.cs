@@ -17,7 +17,7 @@ public class Character : MonoBehaviour {
     private Vector2 firstPressPos;
     private Vector2 secondPressPos;
     private Vector2 currentSwipe;
-    public static Swipe swipeDirection;
+    public static ESwipeDirection swipeDirection;
     private bool tapped;
     public static bool dead;
     public static bool preDeath;

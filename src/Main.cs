@@ -16,7 +16,7 @@ public class Main : MonoBehaviour {
     private Vector2 firstPressPos;
     private Vector2 secondPressPos;
     private Vector2 currentSwipe;
-    public static Swipe swipeDirection;
+    public static ESwipeDirection swipeDirection;
     private bool tapped;
     private int TapCount;
 
