@@ -64,6 +64,7 @@ public class Main : MonoBehaviour {
 	void Start(){
         
         StartCoroutine(SpawnInitialSection());
+        StartCoroutine(SpawnCloudBackground());
         // Repeat timing is scaled. At timeScale 7, every 7 seconds is about one real second, so
         // roughly one point per real second.
         InvokeRepeating("AddToScore", 1.0f, 7.0f);

@@ -95,7 +95,7 @@ public class shop : MonoBehaviour
 
     void Back()
     {
-        Application.LoadLevel("start");
+        Application.LoadLevel("Level");
     }
 
 
