@@ -166,6 +166,7 @@ public static class Host {
         Add<Text>("LastScore", ui.PlayAgain);
         Add<Text>("BestScore", ui.PlayAgain);
         ui.NotEnough = Hidden("NotEnough");
+        ui.NotEnough.AddComponent<Image>();
         ui.WatchVideo = Hidden("WatchVideo");
         ui.WatchVideoButton = Add<Button>("WatchVideoButton", ui.WatchVideo).gameObject;
         ui.WatchVideoClose = Add<Button>("WatchVideoClose", ui.WatchVideo).gameObject;

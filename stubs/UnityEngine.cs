@@ -15,8 +15,6 @@ public class Object {
     public string name;
     internal bool destroyed;
 
-    public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
     // A root copy with the original's tag, active flag and copies of its children.
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
         GameObject copy = ((GameObject)original).Copy();
@@ -224,8 +222,7 @@ public class Rigidbody : Component {
 
 [Flags]
 public enum RigidbodyConstraints {
-    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16,
-    FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    FreezePosition = 14, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
 }
 
 public class Collider : Component {
