@@ -344,7 +344,7 @@ public static class Application {
 
 // The host's side of the engine: scenes, frames and input.
 public static class Engine {
-    public const float FrameSeconds = 1f / 60f;
+    internal const float FrameSeconds = 1f / 60f;
     internal static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
     internal static List<GameObject> objects = new List<GameObject>();
     internal static List<Coroutine> coroutines = new List<Coroutine>();
