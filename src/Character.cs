@@ -77,10 +77,10 @@ public class Character : MonoBehaviour {
 		CharacterMax = myObjects.Length-1;
         Vector3 pos = new Vector3( 2f, 4f, -5f );
 
-        // An empty saved name means none was stored yet. Only the saved values change here;
-        // CharacterNameID keeps the value read above.
+        // An empty saved name means none was stored yet, so Wormy is saved, owned and shown.
         if (CharacterNameID == string.Empty)
         {
+            CharacterNameID = "Wormy";
             PlayerPrefs.SetString("CharacterName", "Wormy");
             PlayerPrefs.SetString("Wormy", "purchased");
         }
@@ -203,10 +203,12 @@ public class Character : MonoBehaviour {
                 TotalGems = TotalGems - GemsPrice;
                 PlayerPrefs.SetInt("coins", TotalCoins);
                 PlayerPrefs.SetInt("gems", TotalGems);
-                // Needs an active object tagged CoinCount that has a Text component. FindWithTag
-                // returns null otherwise, and GetComponent would then throw.
+                // Needs active objects tagged CoinCount and GemCount that have a Text component.
+                // FindWithTag returns null otherwise, and GetComponent would then throw.
                 Text CoinCount = GameObject.FindWithTag("CoinCount").GetComponent<Text>();
                 CoinCount.text = TotalCoins.ToString();
+                Text GemCount = GameObject.FindWithTag("GemCount").GetComponent<Text>();
+                GemCount.text = TotalGems.ToString();
 
                 PlayerPrefs.SetString(CharacterName, "purchased");
                 PlayNow.SetActive(true);

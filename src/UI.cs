@@ -78,7 +78,9 @@ public class UI : MonoBehaviour {
 		Advertisement.Show ("rewardedVideoZone", new ShowOptions {
 			pause = true,
 			resultCallback = result => {
-				WatchedAdvert ();
+				if (result == ShowResult.Finished) {
+					WatchedAdvert ();
+				}
 			}
 		});
 	}

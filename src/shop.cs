@@ -321,9 +321,10 @@ public class shop : MonoBehaviour
             LeftArrow.color = test;
         }
 
-        // A left swipe moves one panel forward unless the last panel is showing. The new position
-        // is written at once, and the coroutine then animates toward it.
-        if(rt.anchoredPosition.x != (Laser1.transform.childCount * -Screen.width))
+        // A left swipe moves one panel forward unless the last panel is showing or a slide is still
+        // between panels. The new position is written at once, and the coroutine then animates
+        // toward it in place of the slide before.
+        if(rt.anchoredPosition.x != (Laser1.transform.childCount * -Screen.width) && rt.anchoredPosition.x % Screen.width == 0)
         {
             if(SwipeController.isLeft())
             {
@@ -332,12 +333,14 @@ public class shop : MonoBehaviour
                 myRectTransform2 = Laser1.GetComponent<RectTransform> ();
                 RectTransform rt2 = Laser1.GetComponent<RectTransform>();
                 rt2.anchoredPosition = rt2.anchoredPosition + new Vector2(-Screen.width, 0);
+                StopAllCoroutines();
                 StartCoroutine(swiperight(rt2.anchoredPosition, myRectTransform2.anchoredPosition));
             }
         }
 
-        // A right swipe moves one panel back unless the first panel is showing.
-        if(rt.anchoredPosition.x != -Screen.width)
+        // A right swipe moves one panel back unless the first panel is showing or a slide is still
+        // between panels.
+        if(rt.anchoredPosition.x != -Screen.width && rt.anchoredPosition.x % Screen.width == 0)
         {
             if(SwipeController.isRight())
             {
@@ -346,6 +349,7 @@ public class shop : MonoBehaviour
                 myRectTransform2 = Laser1.GetComponent<RectTransform> ();
                 RectTransform rt2 = Laser1.GetComponent<RectTransform>();
                 rt2.anchoredPosition = rt2.anchoredPosition + new Vector2(Screen.width, 0);
+                StopAllCoroutines();
                 StartCoroutine(swipeleft(rt2.anchoredPosition, myRectTransform2.anchoredPosition));
             }
         }
@@ -368,7 +372,8 @@ public class shop : MonoBehaviour
             // Vector2.Lerp clamps t to 1, so multiplying by 150 shortens the slide. At 60 fps,
             // progress grows by about 0.001 per frame, so t grows by about 0.15 and the panel
             // arrives in roughly 7 frames. The loop keeps running until progress reaches 1, about
-            // 1 / 0.06 ≈ 16.7 seconds, and writes the target position on every frame.
+            // 1 / 0.06 ≈ 16.7 seconds, or the next swipe, and writes the target position on every
+            // frame.
             myRectTransform.anchoredPosition = Vector2.Lerp(fuck - new Vector2(-Screen.width, 0), hello, progress * 150);
             yield return new WaitForEndOfFrame();
             progress += Time.deltaTime * animSpeed;

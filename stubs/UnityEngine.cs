@@ -151,6 +151,10 @@ public class MonoBehaviour : Component {
         if (coroutine.Step()) Engine.coroutines.Add(coroutine);
     }
 
+    public void StopAllCoroutines() {
+        Engine.coroutines.RemoveAll(c => c.owner == this);
+    }
+
     public void InvokeRepeating(string methodName, float time, float repeatRate) {
         StartCoroutine(Repeat(methodName, time, repeatRate));
     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 // One test for each job of shared/jobs.md, played as a user would.
@@ -28,6 +29,9 @@ public class JobTests : Game {
         Assert.False(Shown("HomeButton"));
         Assert.Equal(-30f, Copies("Section").Single().transform.position.z);
         Assert.Equal(7f, Time.timeScale);
+        Start("Level", "init\tfalse");
+        Assert.Equal("2 / 3  Wormy", Text("CharacterName"));
+        Assert.True(Shown("PlayNow") && !Shown("UnlockNow"));
     }
 
     [Fact]
@@ -181,7 +185,13 @@ public class JobTests : Game {
     [Fact]
     public void TheRewardedVideoGivesTwentyFiveGems() {
         Start("Level", "DeathCount\t4", "gems\t40");
-        Run("click PlayNow", "hit enemy", "wait 1", "click WatchVideoButton");
+        Run("click PlayNow", "hit enemy", "wait 1");
+        Advertisement.result = ShowResult.Skipped;
+        Run("click WatchVideoButton");
+        Assert.Equal(40, PlayerPrefs.GetInt("gems"));
+        Assert.True(Shown("WatchVideo"));
+        Advertisement.result = ShowResult.Finished;
+        Run("click WatchVideoButton");
         Assert.Contains("ad: showing rewardedVideoZone", output.ToString());
         Assert.Equal(65, PlayerPrefs.GetInt("gems"));
         Assert.Equal("65", Text("GemCount"));
@@ -215,6 +225,8 @@ public class JobTests : Game {
         Assert.Contains("sound: Resources/Audio/swipe.mp3", output.ToString());
         Run("swipe right", "wait 0.2");
         Assert.Equal(-1080f, Panel());
+        Run("swipe left", "swipe left", "wait 0.2");
+        Assert.Equal(-2160f, Panel());
     }
 
     [Fact]
