@@ -118,8 +118,8 @@ public class shop : MonoBehaviour
                 PlayerPrefs.SetString("Laser" + LaserName, "purchased");
                 // The button is looked up by the name "<LaserName>Buy", so each button object must
                 // be named to match the string passed in Start.
-                GameObject test = GameObject.Find(LaserName + "Buy");
-                test.GetComponentInChildren<Text>().text = "A C T I V A T E";
+                GameObject buyButton = GameObject.Find(LaserName + "Buy");
+                buyButton.GetComponentInChildren<Text>().text = "A C T I V A T E";
             }
             else
             {
@@ -135,8 +135,8 @@ public class shop : MonoBehaviour
             // previously active laser back to "A C T I V A T E".
             PlayerPrefs.SetString("Laser", LaserName);
             BuyButtonStatus();
-            GameObject test = GameObject.Find(LaserName + "Buy");
-            test.GetComponentInChildren<Text>().text = "A C T I V E";
+            GameObject buyButton = GameObject.Find(LaserName + "Buy");
+            buyButton.GetComponentInChildren<Text>().text = "A C T I V E";
         }
     }
 
@@ -293,32 +293,32 @@ public class shop : MonoBehaviour
         if(rt.anchoredPosition.x == (Laser1.transform.childCount * -Screen.width))
         {
             Image RightArrow = GameObject.FindWithTag("RightArrow").GetComponent<Image>();
-            Color test = RightArrow.color;
-            test.a = 0.2f;
-            RightArrow.color = test;
+            Color color = RightArrow.color;
+            color.a = 0.2f;
+            RightArrow.color = color;
         }
         else
         {
             Image RightArrow = GameObject.FindWithTag("RightArrow").GetComponent<Image>();
-            Color test = RightArrow.color;
-            test.a = 1f;
-            RightArrow.color = test;
+            Color color = RightArrow.color;
+            color.a = 1f;
+            RightArrow.color = color;
         }
 
         // The container is at the first panel when x equals -width, so the left arrow dims there.
         if(rt.anchoredPosition.x == -Screen.width) 
         {
             Image LeftArrow = GameObject.FindWithTag("LeftArrow").GetComponent<Image>();
-            Color test = LeftArrow.color;
-            test.a = 0.2f;
-            LeftArrow.color = test;
+            Color color = LeftArrow.color;
+            color.a = 0.2f;
+            LeftArrow.color = color;
         }
         else
         {
             Image LeftArrow = GameObject.FindWithTag("LeftArrow").GetComponent<Image>();
-            Color test = LeftArrow.color;
-            test.a = 1f;
-            LeftArrow.color = test;
+            Color color = LeftArrow.color;
+            color.a = 1f;
+            LeftArrow.color = color;
         }
 
         // A left swipe moves one panel forward unless the last panel is showing or a slide is still
@@ -331,10 +331,9 @@ public class shop : MonoBehaviour
                 AudioCenter.playSound(swipe);
                 theSwipe = "left";
                 myRectTransform2 = Laser1.GetComponent<RectTransform> ();
-                RectTransform rt2 = Laser1.GetComponent<RectTransform>();
-                rt2.anchoredPosition = rt2.anchoredPosition + new Vector2(-Screen.width, 0);
+                rt.anchoredPosition = rt.anchoredPosition + new Vector2(-Screen.width, 0);
                 StopAllCoroutines();
-                StartCoroutine(swiperight(rt2.anchoredPosition, myRectTransform2.anchoredPosition));
+                StartCoroutine(swiperight(rt.anchoredPosition, myRectTransform2.anchoredPosition));
             }
         }
 
@@ -347,10 +346,9 @@ public class shop : MonoBehaviour
                 AudioCenter.playSound(swipe);
                 theSwipe = "right";
                 myRectTransform2 = Laser1.GetComponent<RectTransform> ();
-                RectTransform rt2 = Laser1.GetComponent<RectTransform>();
-                rt2.anchoredPosition = rt2.anchoredPosition + new Vector2(Screen.width, 0);
+                rt.anchoredPosition = rt.anchoredPosition + new Vector2(Screen.width, 0);
                 StopAllCoroutines();
-                StartCoroutine(swipeleft(rt2.anchoredPosition, myRectTransform2.anchoredPosition));
+                StartCoroutine(swipeleft(rt.anchoredPosition, myRectTransform2.anchoredPosition));
             }
         }
     }
@@ -360,9 +358,9 @@ public class shop : MonoBehaviour
     /// Adding back one width rebuilds the position it started from, which becomes the start point
     /// of the slide.
     /// </summary>
-    IEnumerator swiperight(Vector2 hello, Vector2 fuck)
+    IEnumerator swiperight(Vector2 target, Vector2 moved)
     {
-        float animSpeed = .06f; // the higher the faster the slideF
+        float animSpeed = .06f; // the higher the faster the slide
         float progress = 0f;
         RectTransform myRectTransform = Laser1.GetComponent<RectTransform> ();
 
@@ -374,7 +372,7 @@ public class shop : MonoBehaviour
             // arrives in roughly 7 frames. The loop keeps running until progress reaches 1, about
             // 1 / 0.06 ≈ 16.7 seconds, or the next swipe, and writes the target position on every
             // frame.
-            myRectTransform.anchoredPosition = Vector2.Lerp(fuck - new Vector2(-Screen.width, 0), hello, progress * 150);
+            myRectTransform.anchoredPosition = Vector2.Lerp(moved - new Vector2(-Screen.width, 0), target, progress * 150);
             yield return new WaitForEndOfFrame();
             progress += Time.deltaTime * animSpeed;
         }
@@ -384,7 +382,7 @@ public class shop : MonoBehaviour
     /// This is the mirror of swiperight. The container was already moved one width to the right, so
     /// subtracting one width gives the start point of the slide.
     /// </summary>
-    IEnumerator swipeleft(Vector2 hello, Vector2 fuck)
+    IEnumerator swipeleft(Vector2 target, Vector2 moved)
     {
         float animSpeed = .06f; // the higher the faster the slide
         float progress = 0f;
@@ -392,7 +390,7 @@ public class shop : MonoBehaviour
 
         while (progress < 1f)
         {
-            myRectTransform.anchoredPosition = Vector2.Lerp(fuck - new Vector2(Screen.width, 0), hello, progress * 150);
+            myRectTransform.anchoredPosition = Vector2.Lerp(moved - new Vector2(Screen.width, 0), target, progress * 150);
             yield return new WaitForEndOfFrame();
             progress += Time.deltaTime * animSpeed;
         }
