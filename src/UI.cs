@@ -87,13 +87,13 @@ public class UI : MonoBehaviour {
 
 	private void WatchedAdvert() {
 		// Adds 25 to the stored gem total, e.g. 40 becomes 65, and shows it in GemCount.
-		int coins = PlayerPrefs.GetInt ("gems");
-		coins += 25;
-		PlayerPrefs.SetInt ("gems", coins);
+		int gems = PlayerPrefs.GetInt ("gems");
+		gems += 25;
+		PlayerPrefs.SetInt ("gems", gems);
 		WatchVideo.SetActive (false);
 
-		Text coinscount = GameObject.FindWithTag ("GemCount").GetComponent<Text>();
-		coinscount.text = coins.ToString();
+		Text gemscount = GameObject.FindWithTag ("GemCount").GetComponent<Text>();
+		gemscount.text = gems.ToString();
 	}
 
 	private void CloseUIWatchVideo() {
@@ -119,10 +119,10 @@ public class UI : MonoBehaviour {
 	}
 
 	public void Death () {
-		StartCoroutine (CourtineDeath ());
+		StartCoroutine (CoroutineDeath ());
 	}
 
-	IEnumerator CourtineDeath() {
+	IEnumerator CoroutineDeath() {
 		// Does nothing unless Character.dead is already set when Death is called.
 		if (Character.dead) {
 			yield return new WaitForSeconds (2);
