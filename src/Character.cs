@@ -93,18 +93,18 @@ public class Character : MonoBehaviour {
         for (int x = 0; x < myObjects.Length; x++) { 
             // The saved name must equal a prefab's name exactly. If nothing matches, no model is
             // created and the labels keep their old text.
-            if (CharacterNameID == myObjects[x].name.ToString()) {
+            if (CharacterNameID == myObjects[x].name) {
                 GameObject character = (GameObject)Instantiate(myObjects[x], pos, Quaternion.identity);
                 character.transform.parent = transform;
                 PlayerPrefs.SetInt("Character", x);
 				// The label is 1-based: index 2 of 5 prefabs shows "3 / 5  Name".
 				int maxDisplay = CharacterMax +1;
 				int numDisplay = x+1;
-				CharacterName.text = numDisplay.ToString() + " / " + maxDisplay.ToString() + "  " + myObjects[x].name.ToString();
+				CharacterName.text = numDisplay.ToString() + " / " + maxDisplay.ToString() + "  " + myObjects[x].name;
 
                 // Ownership is a PlayerPrefs string keyed by the character's name. Only
                 // "purchased" counts, and a missing key reads as empty.
-                string CharacterPurchase = PlayerPrefs.GetString(myObjects[x].name.ToString());
+                string CharacterPurchase = PlayerPrefs.GetString(myObjects[x].name);
                 // Prices come from the single CharacterSettings.instance, so every character shows
                 // the same price.
                 int coins = CharacterSettings.instance.PriceCoins;
@@ -284,10 +284,10 @@ public class Character : MonoBehaviour {
                         character.transform.parent = transform;
 						int maxDisplay = CharacterMax +1;
 						int numDisplay = CharacterID+1;
-						CharacterName.text = numDisplay.ToString() + " / " + maxDisplay.ToString() + "  " + myObjects[x].name.ToString();
+						CharacterName.text = numDisplay.ToString() + " / " + maxDisplay.ToString() + "  " + myObjects[x].name;
                         // The selection is saved at once, so StartPlay and the next Start use the
                         // browsed character.
-                        PlayerPrefs.SetString("CharacterName", myObjects[x].name.ToString());
+                        PlayerPrefs.SetString("CharacterName", myObjects[x].name);
                         PlayerPrefs.SetInt("Character", x);
 
                         int coins = CharacterSettings.instance.PriceCoins;
@@ -296,7 +296,7 @@ public class Character : MonoBehaviour {
                         CoinPrice.text = coins.ToString();
                         GemPrice.text = gems.ToString();
 
-                        string CharacterPurchase = PlayerPrefs.GetString(myObjects[x].name.ToString());
+                        string CharacterPurchase = PlayerPrefs.GetString(myObjects[x].name);
 
                         if (CharacterPurchase != "purchased")
                         {
@@ -332,8 +332,8 @@ public class Character : MonoBehaviour {
                         character.transform.parent = transform;
 						int maxDisplay = CharacterMax +1;
 						int numDisplay = CharacterID+1;
-						CharacterName.text = numDisplay.ToString() + " / " + maxDisplay.ToString() + "  " + myObjects[x].name.ToString();
-                        PlayerPrefs.SetString("CharacterName", myObjects[x].name.ToString());
+						CharacterName.text = numDisplay.ToString() + " / " + maxDisplay.ToString() + "  " + myObjects[x].name;
+                        PlayerPrefs.SetString("CharacterName", myObjects[x].name);
                         PlayerPrefs.SetInt("Character", x);
 
                         int coins = CharacterSettings.instance.PriceCoins;
@@ -342,7 +342,7 @@ public class Character : MonoBehaviour {
                         CoinPrice.text = coins.ToString();
                         GemPrice.text = gems.ToString();
 
-                        string CharacterPurchase = PlayerPrefs.GetString(myObjects[x].name.ToString());
+                        string CharacterPurchase = PlayerPrefs.GetString(myObjects[x].name);
 
                         if (CharacterPurchase != "purchased")
                         {
@@ -419,7 +419,7 @@ public class Character : MonoBehaviour {
             Vector3 pos = new Vector3( CharacterPos.x, 5f, CharacterPos.z );
             // Slows the death effect. NormalRestart restores 7.
             Time.timeScale = 3f;
-            GameObject instantiatedPrefab = (GameObject)Instantiate(Shatter, pos, transform.rotation) as GameObject;
+            GameObject instantiatedPrefab = (GameObject)Instantiate(Shatter, pos, transform.rotation);
             instantiatedPrefab.transform.parent = transform;
  
             // The count is read from storage before incrementing, so it accumulates across
@@ -452,7 +452,7 @@ public class Character : MonoBehaviour {
         Character.SetActive(false); 
         Vector3 pos = new Vector3( CharacterPos.x, 5f, CharacterPos.z );
         Time.timeScale = 3f;
-        GameObject instantiatedPrefab = (GameObject)Instantiate(Shatter, pos, transform.rotation) as GameObject;
+        GameObject instantiatedPrefab = (GameObject)Instantiate(Shatter, pos, transform.rotation);
         instantiatedPrefab.transform.parent = transform;
         // This wait is scaled: at timeScale 3, 3 seconds pass in about 1 real second.
         yield return new WaitForSeconds(3f);

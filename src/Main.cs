@@ -129,7 +129,7 @@ public class Main : MonoBehaviour {
             Vector3[] pos = { pos1, pos2 };
             
             int RandomPosition = UnityEngine.Random.Range(0,2);
-            GameObject instantiatedPrefab = (GameObject)Instantiate(Cloud, pos[RandomPosition], Quaternion.identity) as GameObject;
+            GameObject instantiatedPrefab = (GameObject)Instantiate(Cloud, pos[RandomPosition], Quaternion.identity);
             instantiatedPrefab.transform.parent = CloudBackground.transform;
             yield return new WaitForSeconds(90f); 
         }
